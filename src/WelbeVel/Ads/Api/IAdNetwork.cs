@@ -1,0 +1,7 @@
+namespace WelbeVel.Ads.Api
+{
+    public interface IAdNetwork
+    {
+        string Identifier { get; }
+    }
+}

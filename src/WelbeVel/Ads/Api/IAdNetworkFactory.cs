@@ -1,0 +1,7 @@
+namespace WelbeVel.Ads.Api
+{
+    public interface IAdNetworkFactory
+    {
+        IAdNetwork GetService(string description, params object[] parameters);
+    }
+}

@@ -1,0 +1,10 @@
+namespace WelbeVel.Ads.Api
+{
+    public interface IBannerAd
+    {
+        void DestroyBannerAd();
+        void HideBannerAd();
+        bool IsBannerAdAvailable();
+        void ShowBannerAd();
+    }
+}

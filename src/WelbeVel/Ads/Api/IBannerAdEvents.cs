@@ -1,0 +1,10 @@
+using System;
+
+namespace WelbeVel.Ads.Api
+{
+    public interface IBannerAdEvents
+    {
+        event Action<string> OnBannerAdLoaded;
+        event Action<string> OnBannerAdError;
+    }
+}
