@@ -273,6 +273,7 @@ namespace UnityEngine
         bool isEnabled = true;
         internal bool awoken;
         internal bool started;
+        static readonly Dictionary<Tuple<Type, string, bool>, MethodInfo> methods = new Dictionary<Tuple<Type, string, bool>, MethodInfo>();
 
         public bool enabled
         {
@@ -297,13 +298,18 @@ namespace UnityEngine
         /// <summary>Calls the named method of this script, private ones too, if it has one.</summary>
         internal bool Send(string methodName, object value = null)
         {
-            MethodInfo method = null;
-            for (Type type = GetType(); type != null && method == null; type = type.BaseType)
+            MethodInfo method;
+            Tuple<Type, string, bool> key = Tuple.Create(GetType(), methodName, value == null);
+            if (!methods.TryGetValue(key, out method))
             {
-                method = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .Where(m => m.Name == methodName && m.GetParameters().Length <= 1)
-                    .OrderBy(m => m.GetParameters().Length == (value == null ? 0 : 1) ? 0 : 1)
-                    .FirstOrDefault();
+                for (Type type = GetType(); type != null && method == null; type = type.BaseType)
+                {
+                    method = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                        .Where(m => m.Name == methodName && m.GetParameters().Length <= 1)
+                        .OrderBy(m => m.GetParameters().Length == (value == null ? 0 : 1) ? 0 : 1)
+                        .FirstOrDefault();
+                }
+                methods[key] = method;
             }
             if (method == null) { return false; }
             try
