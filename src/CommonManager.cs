@@ -14,7 +14,8 @@ public static class CommonManager
 
     // The nail salon's picks that naildecor's two modes hand each other.
     public static bool IsFingerDeco, IsNailDeco, isNailSticker, isStone, isRing, isBangle;
-    public static int BGID, fingerColorID, handColorId, NailID, shapeId, NailColor, NailSticker, NailStones;
+    // Raw ids of NailDecor's panels, which start at the first finger colour (5) and nail shape (10).
+    public static int BGID, fingerColorID = 5, handColorId, NailID = 10, shapeId, NailColor, NailSticker, NailStones;
     // The ring and the bangle sprites.
     public static Sprite[] RingNail = new Sprite[2];
 
