@@ -112,8 +112,6 @@ namespace UnityEngine
         bool active;
         internal bool kept;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name, params Type[] components) : this(name, components, true) { }
 
         internal GameObject(string name, Type[] components, bool active)
@@ -187,11 +185,6 @@ namespace UnityEngine
                 MonoBehaviour script = part as MonoBehaviour;
                 if (script != null) { script.Send(methodName, value); }
             }
-        }
-
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null);
         }
 
         /// <summary>

@@ -34,12 +34,11 @@ namespace UnityEngine
     {
         public Rect rect { get; private set; }
         public float pixelsPerUnit { get; private set; }
-        public Texture2D texture { get; private set; }
         public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f)); } }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
         {
-            return new Sprite { texture = texture, rect = rect, pixelsPerUnit = pixelsPerUnit, name = texture.name };
+            return new Sprite { rect = rect, pixelsPerUnit = pixelsPerUnit, name = texture.name };
         }
     }
 
