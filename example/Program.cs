@@ -41,7 +41,7 @@ public static class Program
         SceneManager.sceneLoaded += OnSceneLoaded;
         EngineHost.Frame();
         menu.LoadLevel(0);
-        Console.WriteLine("Menu: tapped level 0, sound \"" + settings.effectSource.clip.name + "\"");
+        Console.WriteLine("Menu: tapped level 0, sound \"" + settings.effectSource.oneShots[^1].name + "\"");
         while (SceneManager.GetActiveScene().name != "Payment")
         {
             EngineHost.Frame();

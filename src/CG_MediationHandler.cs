@@ -3,7 +3,8 @@ using GoogleMobileAds.Api;
 
 /// <summary>
 /// The scene's ad mediation object, kept across scenes. Show plays the loaded rewarded video, or
-/// requests one when none is loaded; listeners wait for rewardBasedVideo's events.
+/// requests one when none is loaded; a shown video's close requests the next. Listeners wait for
+/// rewardBasedVideo's events.
 /// </summary>
 public class CG_MediationHandler : MonoBehaviour
 {
@@ -16,6 +17,7 @@ public class CG_MediationHandler : MonoBehaviour
         Instance = this;
         DontDestroyOnLoad(gameObject);
         rewardBasedVideo = RewardBasedVideoAd.Instance;
+        rewardBasedVideo.OnAdClosed += (sender, args) => RequestRewardBasedVideo();
     }
 
     public void RequestRewardBasedVideo()

@@ -163,13 +163,14 @@ public class DonutMixing : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Relies on curDragID still holding the dropped item when the delayed call fires.
+	/// Resets the dropped item: askID still holds it, as ShowNextItem, invoked after this call for
+	/// the same time, has not run yet. A drag begun meanwhile changes curDragID, not askID.
 	/// </summary>
 	void resetTool(){
 		settingMngr.StopSounds();
-		BowlItems[curDragID].SetActive(true);
-		TableItems[curDragID].SetActive(true);
-		BowlItemsAnim[curDragID].SetActive(false);
+		BowlItems[askID].SetActive(true);
+		TableItems[askID].SetActive(true);
+		BowlItemsAnim[askID].SetActive(false);
 	}
 
 	/// <summary>

@@ -104,7 +104,7 @@ public static class ExtensionMethods
     {
         Image img = obj.GetComponent<Image>();
         Color color = img.color;
-        color.a = a;
+        color.a = Mathf.Clamp01(a);
         img.color = color;
     }
 

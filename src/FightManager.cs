@@ -63,8 +63,8 @@ public class FightManager : MonoBehaviour {
         {
             wheel.EnableDrag(true);
             arrow1.SetActive(true);
-            setPlayerBalloon();
             shapeID = curDragID;
+            setPlayerBalloon();
             balloonMain.SetActive(true);
             settingMngr.RevealSnd();
             // Three fill sprites per shape: shape 2 at step 1 uses index 7.

@@ -80,8 +80,8 @@ public class FloorRepair : MonoBehaviour
                 burstTitle[1].Emit(1);
                 burstTitle[2].Emit(1);
                 
-                // The end check runs on every break, so the stage can finish in the middle of a
-                // drag, not only on drop.
+                // The end check runs on every break, so the stage finishes in the middle of the
+                // drag that breaks the last tile.
                 checkDrillEnd();
                 
             }
@@ -94,8 +94,6 @@ public class FloorRepair : MonoBehaviour
        
         settingsMngr.StopSounds();
 
-        checkDrillEnd();
-       
         // The tool always snaps back to where it was picked up, whether or not the stage has
         // finished.
         curObj.SetPosition(Pos);
@@ -152,7 +150,6 @@ public class FloorRepair : MonoBehaviour
     }
     public void dropPlaster()
     {
-        checkPlasterEnd();
         curObj.SetPosition(Pos);
     }
     void checkPlasterEnd()

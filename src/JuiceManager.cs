@@ -136,6 +136,7 @@ public class JuiceManager : MonoBehaviour
             {
                 settingsMngr.DropSnd();
                 LidOnJar.SetActive(true);
+                Lid.EnableDrag(false);
                 arrow.SetActive(true);
                 MixerBtn.EnableDrag(true);
             }
@@ -429,20 +430,23 @@ public class JuiceManager : MonoBehaviour
             if (groupID == 0)
             {
                 isCompleted[0] = true;
+                fruit.SetActive(true);
                 fruit.SetSprite(panelProsSpr[curDragID]);
             }else if(groupID==1)
             {
                 isCompleted[1] = true;
+                cream.SetActive(true);
                 cream.SetSprite(panelProsSpr[curDragID]);
             }
             else if (groupID == 2)
             {
                 isCompleted[2] = true;
+                straw.SetActive(true);
                 straw.SetSprite(panelProsSpr[curDragID]);
             }            
         }
         curObj.transform.position = Pos;
-        // Done appears only after a fruit, a cream and a straw have each been placed once.
+        // Done appears only after a fruit, a cream and a straw have each been placed on this glass.
         if(isCompleted[0] && isCompleted[1] && isCompleted[2])
         {
             dneBtn.SetActive(true);
@@ -462,6 +466,7 @@ public class JuiceManager : MonoBehaviour
         fruit.SetActive(false);
         straw.SetActive(false);
         cream.SetActive(false);
+        isCompleted = new bool[3];
         // The hint waits 0.667 s after PlateIn starts before pointing from the plate to the
         // customer.
         Invoke("showHand", 0.667f);
@@ -586,9 +591,9 @@ public class JuiceManager : MonoBehaviour
     void characterEntry()
     {        
         print(curCount);
-        // curCount starts at 0 and is compared with <=, so totalCount 6 admits seven customers
-        // before LevelEnd runs.
-        if (curCount <= totalCount)
+        // curCount starts at 0 and counts the customers that came, so totalCount 6 admits six
+        // customers before LevelEnd runs.
+        if (curCount < totalCount)
         {
             for(int i =0;i<chars.Length;i++)
             {

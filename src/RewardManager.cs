@@ -148,10 +148,9 @@ public class RewardManager : MonoBehaviour {
 
     void OnEnable()
     {
-		CG_MediationHandler.Instance.ShowRewardBasedVideo();
 		if(CG_MediationHandler.Instance != null)
 		{
-			CG_MediationHandler.Instance.ShowRewardBasedVideo ();
+			CG_MediationHandler.Instance.RequestRewardBasedVideo ();
 			CG_MediationHandler.Instance.rewardBasedVideo.OnAdRewarded += RewardedVideoAdResultComplete;
 			CG_MediationHandler.Instance.rewardBasedVideo.OnAdClosed += RewardedVideoAdResultIncomplete;
 			CG_MediationHandler.Instance.rewardBasedVideo.OnAdLoaded += RewardedVideoAdAvailable;

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The sounds of every level, on the "SettingPanel" object: one-shot effects on effectSource, and
+/// The sounds of every level, on the "SettingPanel" object: one-shot effects on effectSource, which overlap, and
 /// the effect of an action that lasts (pouring, drilling, filling, mixing) looping on loopSource
 /// until StopSounds.
 /// </summary>
@@ -35,7 +35,6 @@ public class SettingsManager : MonoBehaviour
 
     void PlayOnce(AudioClip clip)
     {
-        effectSource.clip = clip;
-        effectSource.Play();
+        effectSource.PlayOneShot(clip);
     }
 }

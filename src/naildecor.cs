@@ -406,6 +406,7 @@ public class naildecor : MonoBehaviour
         CommonManager.IsNailDeco = false;
         CommonManager.isRing = false;
         CommonManager.isBangle = false;
-
+        CommonManager.isNailSticker = false;
+        CommonManager.isStone = false;
     }
 }

@@ -48,7 +48,9 @@ public class DonutAndDragTests
         {
             Drop(m, t[i], m.Bowl);
             Assert.True(bowl[i].activeSelf);
+            m.BeginDragItems(t[5]);
             EngineHost.Run(.5f);
+            Assert.True(t[i].activeSelf && !m.BowlItemsAnim[i].activeSelf && !bowl[5].activeSelf);
             if (i < 4) { Assert.True(SceneKit.Draggable(t[i + 1])); }
         }
         EngineHost.Run(1.1f);

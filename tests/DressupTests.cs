@@ -171,8 +171,8 @@ public class DressupTests
         dynamic m = Level<DressupManager>("Hat", reward: true, video: video);
         EngineHost.Frame();
         GameObject[] popups = m.popups;
-        // One video a load: the next loads only when a video is asked for again.
-        foreach (int p in video ? new[] { 0 } : new[] { 0, 1 })
+        // A shown video's close loads the next, so the second unlock takes one tap too.
+        foreach (int p in new[] { 0, 1 })
         {
             string key = "Hat" + (1 - p); // props 1 and 5 are rewardIds[1] and [0]
             m.ShowPanel3Props(p);

@@ -22,7 +22,7 @@ public class FightAndJuiceTests
         f.balloonMain = U("balloon", false); f.basket = U("basket", false); f.fillSet = U("fillSet");
         f.loader = U("loader", false); f.bar = U("bar"); f.endPos = U("end"); f.moreBtn = U("more", false);
         f.nextBtn = new[] { U("next", false) };
-        f.basketBalloon = new GameObject[0];
+        f.basketBalloon = new[] { U("pillow") };
         f.balloonFillSpr = Sprs(6); f.charPillowesSprs = Sprs(10);
         f.charBtns = SceneKit.Uis("char", 2);
         f.charACs = f.charBtns.Select(c => c.GetComponent<Animator>()).ToArray();
@@ -37,6 +37,7 @@ public class FightAndJuiceTests
         f.beginDragBalloon(shape); SceneKit.PointAt(f.knob); f.onDragBalloon(); f.DropBalloon();
         Assert.True(f.balloonMain.activeSelf);
         Assert.Same(f.balloonFillSpr[3], Spr(f.balloonMain));
+        Assert.Same(f.charPillowesSprs[5], Spr(f.basketBalloon[0]));
         Assert.True(SceneKit.Draggable(f.wheel));
         Assert.Equal(Vector3.zero, shape.transform.position);
 
@@ -87,11 +88,11 @@ public class FightAndJuiceTests
         JuiceManager j = SceneKit.Script<JuiceManager>();
         foreach (string n in ("hand Jar 7-iceBowl 8-water 9-milk 10-soyaMilk 11-Lid BowlAnim runObj Juice waterOnJar milkOnJar sMilkOnJar iceOnJar "
             + "LidOnJar arrow MixerBtn Mixer JuiceColor Popup fruit cream straw NxtBtn prevBtn JuicePanel dneBtn Plate GlassPrefab GlassPos "
-            + "Character startPos MidPos EndPos orderPopup characterHit dustbin wrongPop rewardBtnsParent").Split())
+            + "Character startPos MidPos EndPos nextBtn orderPopup characterHit dustbin wrongPop rewardBtnsParent").Split())
         {
             typeof(JuiceManager).GetField(n.Substring(n.IndexOf('-') + 1)).SetValue(j, SceneKit.Ui(n));
         }
-        j.dneBtn.SetActive(false); j.wrongPop.SetActive(false); j.orderPopup.SetActive(false);
+        j.dneBtn.SetActive(false); j.nextBtn.SetActive(false); j.wrongPop.SetActive(false); j.orderPopup.SetActive(false);
         At(j.Jar, 0f, 50f); At(j.JuiceColor, 0f, -50f); At(j.characterHit, 100f, 0f); At(j.dustbin, -100f, 0f);
         j.FruitBtns = Enumerable.Range(0, 6).Select(i => SceneKit.Ui(i + "-f")).ToArray();
         j.fruitPart = SceneKit.Uis("part", 8);
@@ -121,15 +122,18 @@ public class FightAndJuiceTests
             j.beginFruit(g); SceneKit.PointAt(j.Jar); j.dragFruit(); j.dropFruit();
             EngineHost.Run(g == j.water || g == milk ? 3f : 1f);
         }
+        Assert.False(SceneKit.Draggable(j.Lid));
         Assert.Same(j.fruitsOnJarSpr[a], Spr(j.FruitOnJar[0]));
         Assert.True(SceneKit.Draggable(j.MixerBtn));
         j.OnOffMixer(); EngineHost.Run(3f); j.OnOffMixer();
         Assert.Same(j.juiceColorSpr[b], Spr(j.JuiceColor));
         for (int g = 0; g < 3; g++)
         {
+            Assert.False(j.dneBtn.activeSelf);
             j.showPanel(g); j.BeginDragItems(j.JuiceBtns[0]); SceneKit.PointAt(j.JuiceColor); j.dragItems(); j.dropItems();
         }
         Assert.Same(j.panelProsSpr[12], Spr(j.straw));
+        Assert.True(j.fruit.activeSelf && j.cream.activeSelf && j.straw.activeSelf);
         Assert.True(j.dneBtn.activeSelf);
         j.closePopup();
         return j.Plate.transform.GetChild(0).gameObject;
@@ -141,7 +145,7 @@ public class FightAndJuiceTests
     }
 
     [Fact]
-    public void SwappedFruitsGoToTheBinAndTheCustomerStaysTheRightDrinkBringsTheNextCustomer()
+    public void SwappedFruitsGoToTheBinAndTheCustomerStaysTheRightDrinkBringsTheNextCustomerAndTheSixthEndsTheLevel()
     {
         JuiceManager j = Juice(new int[0], 0);
         EngineHost.Run(2.1f);
@@ -172,6 +176,14 @@ public class FightAndJuiceTests
         EngineHost.Run(2.1f);
         Assert.True(j.orderPopup.activeSelf);
         Assert.Equal(j.MidPos.transform.position, j.Character.transform.position);
+
+        for (int k = 0; k < 5; k++)
+        {
+            Serve(j, Drink(j, j.curOrderID[0], j.curOrderID[1]), j.characterHit);
+            EngineHost.Run(4.2f);
+        }
+        Assert.False(j.orderPopup.activeSelf);
+        Assert.True(j.nextBtn.activeSelf);
     }
 
     [Fact]

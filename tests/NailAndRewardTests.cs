@@ -110,6 +110,17 @@ public class NailAndRewardTests
         Assert.Same(d.modelSpr[8], d.modelParts[1].GetSprite());
         Assert.Same(d.modelSpr[11], d.modelParts[2].GetSprite());
         Assert.True(d.DoneBtn.activeSelf);
+
+        d.FromDone();
+        d.nailDecBtn();
+        EngineHost.Frame();
+        f = Nail("Finger");
+        Drop(f, 0, 4);
+        f.ApplyAll();
+        EngineHost.Frame();
+        d = Nail("NailDecor");
+        Assert.DoesNotContain(d.ModelParts2[1].GetSprite(), d.NailStickerSpr);
+        Assert.DoesNotContain(d.ModelParts2[2].GetSprite(), d.NailStoneSpr);
     }
 
     [Fact]
@@ -179,11 +190,14 @@ public class NailAndRewardTests
         Assert.Equal("01", PlayerPrefs.GetString("Nails"));
         Assert.True(m.rewardPart.isPlaying);
 
-        // The next scene is built on load, before the video requested after the reward arrives.
+        // The next scene is built while the next video is loaded: it plays only on a tap.
+        EngineHost.Run(0.1f);
+        Assert.True(CG_MediationHandler.Instance.rewardBasedVideo.IsLoaded());
         RewardManager n = null;
         SceneManager.sceneLoaded += (scene, mode) => n = Manager();
         SceneManager.LoadScene("Next");
         EngineHost.Run(0.1f);
+        Assert.True(CG_MediationHandler.Instance.rewardBasedVideo.IsLoaded());
         Assert.True(n.rewardBtns[0].activeSelf);
         Assert.False(n.rewardBtns[1].activeSelf);
         Assert.False(SceneKit.Draggable(n.rewardObjs[0]));

@@ -42,22 +42,24 @@ public class RepairLevelTests
         f.beginDriller(f.driller);
         Assert.True(Settings.loopSource.isPlaying);
         foreach (var t in f.brokenTile) Drag(t, f.dragDriller);
+        EngineHost.Run(0.4f);
         f.dropDriller();
         Assert.All(f.brokenTile, t => Assert.False(t.activeSelf));
         Assert.Equal(8, f.burstTitle[2].particleCount);
         Assert.False(Settings.loopSource.isPlaying);
         Assert.False(Draggable(f.driller));
         Assert.Equal(-100f, f.driller.transform.position.y);
-        EngineHost.Run(0.76f);
+        EngineHost.Run(0.36f);
         Assert.Equal(0f, f.driller.transform.localScale.x);
         Assert.Equal(1f, f.plaster.transform.localScale.x);
 
         f.beginDriller(f.plaster);
         foreach (var c in f.cementTitle) Drag(c, f.dragPlaster);
+        EngineHost.Run(0.4f);
         f.dropPlaster();
         Assert.All(f.cementTitle, c => Assert.True(c.activeSelf));
         Assert.False(Draggable(f.plaster));
-        EngineHost.Run(0.76f);
+        EngineHost.Run(0.36f);
         Assert.Equal(0f, f.plaster.transform.localScale.x);
         Assert.All(f.tiles, t => Assert.Equal(0.6f, t.transform.localScale.x));
 
@@ -194,6 +196,9 @@ public class RepairLevelTests
         Assert.True(m.arrow.activeSelf);
         Assert.All(m.cream, c => Assert.True(Draggable(c)));
 
+        for (int k = 0; k < 200; k++) m.WipeCream(0);
+        Assert.Equal(0f, m.cream[0].getAlpha());
+        Assert.False(m.tool[1].activeSelf);
         for (int i = 0; i < 6; i++)
         {
             Until(() => m.cream[i].getAlpha() < 0.01f, () => m.WipeCream(i));

@@ -33,7 +33,7 @@ static class SceneKit
     }
 
     /// <summary>The clip SettingsManager played last as a one-shot effect.</summary>
-    public static string LastSound { get { return Settings.effectSource.clip == null ? null : Settings.effectSource.clip.name; } }
+    public static string LastSound { get { return Settings.effectSource.oneShots.Count == 0 ? null : Settings.effectSource.oneShots[^1].name; } }
 
     public static AudioClip Clip(string name) { return AudioClip.Create(name, 1, 1, 44100, false); }
 

@@ -187,7 +187,7 @@ public class ShopTests
         s.dropBill();
         Assert.False(s.printer.activeSelf);
         Assert.True(s.nextBtn.activeSelf);
-        Assert.Equal("reveal", SceneKit.LastSound); // played right after the finish sound
+        Assert.Equal(new[] { "finish", "reveal" }, SceneKit.Settings.effectSource.oneShots.TakeLast(2).Select(c => c.name));
         EngineHost.Run(3.1f);
         Assert.Equal(s.charEndPos.transform.position, s.Girl.transform.position);
     }

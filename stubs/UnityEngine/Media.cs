@@ -74,7 +74,11 @@ namespace UnityEngine
         public bool loop;
         public bool isPlaying { get; private set; }
 
+        /// <summary>Not a Unity API: the clips played as one-shots, in order.</summary>
+        public System.Collections.Generic.List<AudioClip> oneShots { get; } = new System.Collections.Generic.List<AudioClip>();
+
         public void Play() { isPlaying = true; }
+        public void PlayOneShot(AudioClip clip) { oneShots.Add(clip); }
         public void Stop() { isPlaying = false; }
     }
 }
