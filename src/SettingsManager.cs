@@ -1,9 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// The sounds of every level, on the "SettingPanel" object: one-shot effects on effectSource, which overlap, and
-/// the effect of an action that lasts (pouring, drilling, filling, mixing) looping on loopSource
-/// until StopSounds.
+/// The sounds of every level, on the "SettingPanel" object: one-shot effects, which overlap, on
+/// effectSource, and the effect of an action that lasts (pouring, drilling, filling, mixing)
+/// looping on loopSource until StopSounds.
 /// </summary>
 public class SettingsManager : MonoBehaviour
 {

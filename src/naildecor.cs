@@ -408,5 +408,6 @@ public class naildecor : MonoBehaviour
         CommonManager.isBangle = false;
         CommonManager.isNailSticker = false;
         CommonManager.isStone = false;
+
     }
 }
