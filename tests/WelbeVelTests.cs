@@ -9,6 +9,20 @@ public class RecordingAdNetwork : IAdNetwork, IAdNetworkInit
     public void Init(params object[] parameters) { Parameters = parameters; }
 }
 
+public class TagRecordingAdHandler : IAdHandler
+{
+    public string Tag;
+    public string Identifier { get { return "TagRecording"; } }
+    public void ShowInterstitialAd(System.Action onClosed, System.Action onFailed) { }
+    public void ShowInterstitialAd(string tag, System.Action onClosed, System.Action onFailed) { }
+    public void ShowRewardedVideoAd(System.Action onSucces, System.Action onClosed, System.Action onFailed) { Tag = "(none)"; }
+    public void ShowRewardedVideoAd(string tag, System.Action onSucces, System.Action onClosed, System.Action onFailed) { Tag = tag; }
+    public void ShowBannerAd() { }
+    public void HideBannerAd() { }
+    public void PreloadInterstitialAd() { }
+    public void PreloadRewardedVideoAd() { }
+}
+
 public class WelbeVelTests
 {
     [Fact]
@@ -41,6 +55,14 @@ public class WelbeVelTests
         Assert.Equal(new[] { "closed", "failed" }, calls);
         ad.ShowBannerAd();
         ad.HideBannerAd();
+    }
+
+    [Fact]
+    public void AdvertisementShowsTheRewardedVideoOfTheGivenPlacement()
+    {
+        var handler = new TagRecordingAdHandler();
+        new WelbeVelAdvertisement(handler).ShowRewardedVideoAd("levelEnd", null, null, null);
+        Assert.Equal("levelEnd", handler.Tag);
     }
 
     [Fact]

@@ -46,7 +46,7 @@ namespace WelbeVel.Ads.Api
 
         public void ShowRewardedVideoAd(string tag, System.Action onSucces, System.Action onClosed, System.Action onFailed)
         {
-            _adHandler.ShowRewardedVideoAd(onSucces, onClosed, onFailed);
+            _adHandler.ShowRewardedVideoAd(tag, onSucces, onClosed, onFailed);
         }
         #endregion
         #region IBannerAd
