@@ -175,7 +175,7 @@ public class DonutMixing : MonoBehaviour {
 
 	/// <summary>
 	/// Hides the set just finished and pops up the next one. With sets {3,4}, after the first set
-	/// items 3..6 appear and endIndx becomes 7.
+	/// items 3..6 appear and endIndx becomes 7. Without custom mode item 3 is asked at once.
 	/// </summary>
 	void checkLevelEnd(){
 		setCount++;
@@ -197,6 +197,9 @@ public class DonutMixing : MonoBehaviour {
 			startIndx = endIndx;
 
 			endIndx += ItemSeperator[setCount];
+			if(!isCustomMode){
+				ShowNextItem();
+			}
 		} else {
 			for(int i = startIndx; i < endIndx; i++){
 				TableItems[i].popUp(1f, 0f, popSpeed);

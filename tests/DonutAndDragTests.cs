@@ -56,7 +56,8 @@ public class DonutAndDragTests
         EngineHost.Run(1.1f);
         Assert.Equal(0f, t[0].transform.localScale.x);
         Assert.Equal(1f, t[5].transform.localScale.x);
-        Assert.False(SceneKit.Draggable(t[5]));
+        Assert.True(SceneKit.Draggable(t[5]));
+        Assert.Equal(5, m.askID);
 
         m.selectWhisk(1);
         Assert.Same(m.whiskSpr[1], t[5].GetSprite());
