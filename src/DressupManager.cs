@@ -207,7 +207,7 @@ public class DressupManager : MonoBehaviour
         else if (partID == -1){  curP3GID += 1; }
         else if (partID == -2){ curP3GID -= 1; }
         // Every slot is reset first: covers return to the pool and props become draggable and
-        // hidden. Slots with no sprite then stay hidden.
+        // hidden, with no id. Slots with no sprite then stay hidden.
         for (int i = 0; i < panel3PropsImg.Length; i++)
         {
             objMngr = panel3PropsImg[i].gameObject.GetComponent<ObjManager>();
@@ -218,6 +218,7 @@ public class DressupManager : MonoBehaviour
                 rewardBtns[i].GetComponent<ObjManager>().myParts[0] = null;
             }
             objMngr.isDragable = true;
+            objMngr.myID = -1;
             objMngr.btn.EnableDrag(true);
             objMngr.btn.SetActive(false);
         }
@@ -237,7 +238,7 @@ public class DressupManager : MonoBehaviour
         {
             if (curP3GID == 0)
             {
-                p3BtnDown.SetActive(true);
+                p3BtnDown.SetActive(p3Groups[curPartID].Length > 1);
                 p3BtnUp.SetActive(false);
             }
             else if (curP3GID == p3Groups[curPartID].Length - 1)
@@ -612,8 +613,8 @@ public class DressupManager : MonoBehaviour
         settingsMngr.BtnClickSnd();
         doneBtn.SetActive(false);
         panel1.SetActive(false);
-        panel2.GetComponent<Animator>().Play("Pane2AnimR");
-        panel3.GetComponent<Animator>().Play("Pane3AnimR");
+        (isScrollAvailable ? panel2S : panel2).GetComponent<Animator>().Play("Pane2AnimR");
+        (isScrollAvailable ? panel3S : panel3).GetComponent<Animator>().Play("Pane3AnimR");
 
         OnComplete.Invoke();
     }

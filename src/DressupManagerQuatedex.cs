@@ -205,6 +205,7 @@ public class DressupManagerQuatedex : MonoBehaviour
                 rewardBtns[i].GetComponent<ObjManager>().myParts[0] = null;
             }
             objMngr.isDragable = true;
+            objMngr.myID = -1;
             objMngr.btn.EnableDrag(true);
             objMngr.btn.SetActive(false);
             
@@ -220,10 +221,11 @@ public class DressupManagerQuatedex : MonoBehaviour
         else
         {
             // In paged mode the first group shows only the down arrow and the last group only the
-            // up arrow. The group count is the length of p3Groups[curPartID].
+            // up arrow; a single group shows neither. The group count is the length of
+            // p3Groups[curPartID].
             if (curP3GID == 0)
             {
-                p3BtnDown.SetActive(true);
+                p3BtnDown.SetActive(p3Groups[curPartID].Length > 1);
                 p3BtnUp.SetActive(false);
             }
             else if (curP3GID == p3Groups[curPartID].Length - 1)
@@ -278,7 +280,7 @@ public class DressupManagerQuatedex : MonoBehaviour
         for (int i = 0; i < curItemCount; i++)
         {
             
-            // A slot with no sprite stays hidden and keeps its previous myID and name.
+            // A slot with no sprite stays hidden, with no myID, and keeps its previous name.
             if (panel3PropsSpr[c + i] != null)
             {
                 objMngr = panel3PropsImg[tempIndx + i].gameObject.GetComponent<ObjManager>();
@@ -709,14 +711,14 @@ public class DressupManagerQuatedex : MonoBehaviour
         doneBtn.SetActive(true);
     }
     /// <summary>
-    /// Plays both panels' exit animations, then raises OnComplete.
+    /// Plays both shown panels' exit animations, then raises OnComplete.
     /// </summary>
     public void LevelFinished()
     {
         settingsMngr.BtnClickSnd();
         doneBtn.SetActive(false);
-        panel2.GetComponent<Animator>().Play("Pane2AnimR");
-        panel3.GetComponent<Animator>().Play("Pane3AnimR");
+        (isScrollAvailable ? panel2S : panel2).GetComponent<Animator>().Play("Pane2AnimR");
+        (isScrollAvailable ? panel3S : panel3).GetComponent<Animator>().Play("Pane3AnimR");
         OnComplete.Invoke();
     }
     public void LevelFinished1()

@@ -25,7 +25,7 @@ public class DressupTests
     }
 
     // A started level: 2 parts (groups "22" and "4"), 4 prop slots, 8 props of 150 x (100 + 20i), 2 reward covers.
-    static dynamic Level<T>(string mode = "", bool auto = true, bool reward = false, bool video = false) where T : MonoBehaviour
+    static dynamic Level<T>(string mode = "", bool auto = true, bool reward = false, bool video = false, bool scroll = false) where T : MonoBehaviour
     {
         SceneKit.New();
         if (video) { new GameObject("CG_MediationHandler", typeof(CG_MediationHandler)); }
@@ -34,13 +34,13 @@ public class DressupTests
         void Set(string f, object v) => typeof(T).GetField(f)?.SetValue(t, v);
         foreach (string f in new[] { "model", "panel1", "panel2", "panel2S", "panel3S", "p3BtnUp", "p3BtnDown", "OuterParent" }) { Set(f, Ui(f)); }
         foreach (string f in new[] { "doneBtn", "nextBtn", "Frame", "moreBtn" }) { Set(f, Ui(f, on: false)); }
-        GameObject p3 = Ui("panel3"), props = Ui("props", p3), rewards = Ui("rewards");
+        GameObject p3 = Ui("panel3"), props = Ui("props", p3), rewards = Ui("rewards"), content = Ui("content");
         p3.GetComponent<RectTransform>().sizeDelta = new Vector2(100, 400);
-        slots = Enumerable.Range(0, 4).Select(i => Slot("slot" + i, props)).ToArray();
+        slots = Enumerable.Range(0, 4).Select(i => Slot("slot" + i, scroll ? content : props)).ToArray();
         covers = Enumerable.Range(0, 2).Select(i => Slot("cover" + i, rewards)).ToArray();
         parts = new[] { Ui("part0", x: 300, y: 100), Ui("part1", x: 300, y: -100) };
         Set("panel3", p3); Set("Panel3PropsParent", props); Set("rewardBtnsParent", rewards);
-        Set("panel3Content", Ui("content").GetComponent<RectTransform>());
+        Set("panel3Content", content.GetComponent<RectTransform>()); Set("isScrollAvailable", scroll);
         Set("Character", new[] { Ui("girl", x: 50, y: 20), Ui("boy", x: 80, y: 30) });
         Set("characterParts", parts);
         Set("modelParts", t is DressupManager ? new GameObject[2] : parts);
@@ -79,6 +79,7 @@ public class DressupTests
         for (int p = 0; p < 2; p++)
         {
             m.ShowPanel3Props(p);
+            Assert.Equal(p == 0, ((GameObject)m.p3BtnDown).activeSelf); // part 1 has one group
             Vector3 start = prop.transform.position;
             Drop(parts[1 - p]);
             Assert.Equal("blank", parts[p].GetComponent<Image>().sprite.name);
@@ -89,11 +90,11 @@ public class DressupTests
         }
     }
 
-    [Theory, InlineData(false), InlineData(true)]
-    public void LevelFinishedClosesThePanelsAndLevelFinished1ShowsTheEnd(bool quatedex)
+    [Theory, InlineData(false, false), InlineData(true, false), InlineData(true, true)]
+    public void LevelFinishedClosesThePanelsAndLevelFinished1ShowsTheEnd(bool quatedex, bool scroll)
     {
-        dynamic m = quatedex ? Level<DressupManagerQuatedex>() : Level<DressupManager>();
-        GameObject done = m.doneBtn, next = m.nextBtn, more = m.moreBtn, panel2 = m.panel2, panel3 = m.panel3;
+        dynamic m = quatedex ? Level<DressupManagerQuatedex>(scroll: scroll) : Level<DressupManager>();
+        GameObject done = m.doneBtn, next = m.nextBtn, more = m.moreBtn, panel2 = scroll ? m.panel2S : m.panel2, panel3 = scroll ? m.panel3S : m.panel3;
         int completed = 0;
         ((UnityEvent)m.OnComplete).AddListener(() => completed++);
         done.SetActive(true);
