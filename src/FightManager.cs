@@ -137,7 +137,8 @@ public class FightManager : MonoBehaviour {
     }
     
     /// <summary>
-    /// Only a moving character counts. Each hit grows the bar by 0.1, so maxCount 10 adds 1.0.
+    /// Only a moving character counts. Each hit grows the bar to 0.1 per hit so far, so maxCount 10
+    /// fills it to 1.0, even when a hit comes while the last one's growth still runs.
     /// </summary>
     public void HeadHitControl(int n)
     {
@@ -148,7 +149,7 @@ public class FightManager : MonoBehaviour {
             charACs[n].enabled = false;
             curHitId = n;
             loader.SetActive(true);
-            bar.scaleTo(bar.GetScale().x + 0.1f, 1f, 1f, 0.5f);
+            bar.scaleTo(count * 0.1f, 1f, 1f, 0.5f);
             charBtns[n].EnableDrag(false);
             isCharHit[n] = true;
 

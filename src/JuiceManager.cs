@@ -170,6 +170,9 @@ public class JuiceManager : MonoBehaviour
         }
         else
         {
+            // Both milks stay off while a liquid pours, so only one milk layer fills.
+            milk.EnableDrag(false);
+            soyaMilk.EnableDrag(false);
             Invoke("ResetTool", 3);
             if (n == 8)
             {

@@ -26,11 +26,12 @@ public class RewardDressup : MonoBehaviour
     {
         settingsMngr = GameObject.Find("SettingPanel").GetComponent<SettingsManager>();
 
+        if (resetAll == true)
+            for (int i = 0; i < rewardIds.Length; i++)
+                PlayerPrefs.DeleteKey(rewardName + i);
+
        if(rewardOnStart==true)
             RewardSetup();
-
-        if (resetAll == true)
-            PlayerPrefs.DeleteKey(rewardName);
     }
 
     /// <summary>
@@ -180,9 +181,6 @@ public class RewardDressup : MonoBehaviour
     }
     private void OnEnable()
     {
-        #region Admob
-        CG_MediationHandler.Instance.RequestRewardBasedVideo();
-        #endregion
         if (CG_MediationHandler.Instance != null)
         {
             #region Admob
@@ -222,6 +220,8 @@ public class RewardDressup : MonoBehaviour
             return;
         }
         Debug.Log("RewardAd - ShowRewardedAd - End");
+        // The video is used up; the next OnAdLoaded makes one available again.
+        isVideoAdAvailable = false;
         CG_MediationHandler.Instance.ShowRewardBasedVideo();
     }
     void RewardedVideoAdResultComplete(object sender, EventArgs adTag)

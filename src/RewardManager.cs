@@ -133,7 +133,7 @@ public class RewardManager : MonoBehaviour {
 		string fullStr = string.Empty;
 
 		for(int i = 0; i < levelsComplete.Length; i++){
-			fullStr += levelsComplete[i];
+			fullStr += levelsComplete[i] ?? PlayerPrefs.GetString(rewardName)[i].ToString();
 		}
 
 		PlayerPrefs.SetString(rewardName, fullStr);

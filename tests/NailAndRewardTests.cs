@@ -154,7 +154,7 @@ public class NailAndRewardTests
         Assert.False(Nail("NailDecor").DoneBtn.activeSelf);
     }
 
-    static RewardManager Manager()
+    static RewardManager Manager(bool onStart = true)
     {
         RewardManager m = SceneKit.Script<RewardManager>();
         m.rewardBtns = Row("rb", 2);
@@ -163,9 +163,23 @@ public class NailAndRewardTests
         m.adPop2 = Off("pop2");
         m.rewardPart = SceneKit.Particle();
         m.rewardName = "Nails";
-        m.rewardOnStart = true;
+        m.rewardOnStart = onStart;
         m.gameObject.SetActive(true);
         return m;
+    }
+
+    [Fact]
+    public void RewardManagerWithoutRewardOnStartKeepsTheOtherSavedFlags()
+    {
+        SceneKit.New();
+        Ads();
+        PlayerPrefs.SetString("Nails", "10");
+        RewardManager m = Manager(false);
+        EngineHost.Run(0.1f);
+        m.rewardAdClick(m.rewardBtns[1]);
+        m.closeAndPlayAd();
+        EngineHost.Frame();
+        Assert.Equal("11", PlayerPrefs.GetString("Nails"));
     }
 
     [Fact]
@@ -247,5 +261,10 @@ public class NailAndRewardTests
         r.RewardCheck();
         Assert.True(SceneKit.Draggable(items[2]));
         Assert.False(SceneKit.Draggable(items[1]));
+
+        // Enabled while no mediation object exists, it waits for none.
+        CG_MediationHandler.Instance = null;
+        r.gameObject.SetActive(false);
+        r.gameObject.SetActive(true);
     }
 }
