@@ -118,8 +118,8 @@ public class DonutMixing : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// A drop counts only near the bowl and only for the currently asked item; in every case the
-	/// object returns to its drag start position.
+	/// A drop counts only near the bowl and only for the currently asked item, which can then be
+	/// dragged no more; in every case the object returns to its drag start position.
 	/// </summary>
 	public void DropItems(){
 		dist = curObj.getDistance(Bowl);
@@ -128,6 +128,7 @@ public class DonutMixing : MonoBehaviour {
 			curCount++;
 
 			curObj.EnableDrag(false);
+			TableItems[curDragID].EnableDrag(false);
 			curObj.SetActive(false);
 
 			DoRequiredAnim(curDragID);

@@ -25,6 +25,7 @@ public class DonutAndDragTests
         GameObject[] bowl = m.BowlItems = SceneKit.Uis("b", 6);
         m.BowlItemsAnim = SceneKit.Uis("a", 6);
         m.DragItems = new GameObject[6];
+        m.DragItems[2] = Ui(0f); // item 2 is carried by another object
         m.ItemSeperator = new[] { 5, 1 };
         m.AnimTime = new[] { .5f, .5f, .5f, .5f, .5f, .5f };
         m.skipObjects = "";
@@ -48,6 +49,7 @@ public class DonutAndDragTests
         {
             Drop(m, t[i], m.Bowl);
             Assert.True(bowl[i].activeSelf);
+            Assert.False(SceneKit.Draggable(t[i]));
             m.BeginDragItems(t[5]);
             EngineHost.Run(.5f);
             Assert.True(t[i].activeSelf && !m.BowlItemsAnim[i].activeSelf && !bowl[5].activeSelf);
