@@ -125,7 +125,6 @@ public class InjuryManager : MonoBehaviour
                         // The progress bar shows the mean alpha across the patches. For example, 8
                         // patches summing to 4 give half a bar.
                         scaleVal = cream.getAlpha() / cream.Length;
-                        scaleVal = scaleVal;
                         bar.transform.localScale = new Vector3(scaleVal, 1, 1);
                     }
                     // resetTool only acts once scaleVal reaches 1, so it is harmless to call on
