@@ -74,7 +74,7 @@ public class PurchaseManager : MonoBehaviour {
     public int curAskItem;
     public int TotalPrice;
 
-    public UnityEngine.Vector2 priceTagOffset;
+    public Vector2 priceTagOffset;
     public int minPrice;
     public int maxPrice;
 
@@ -91,8 +91,6 @@ public class PurchaseManager : MonoBehaviour {
 	            purchaseItems.Add(PurchaseItemsGroup.transform.GetChild(i).gameObject);
 			}
         }
-
-        settingsMngr = GameObject.Find("SettingPanel").GetComponent<SettingsManager>();
 
         if(isBgMove){
 	    	leftBtn.SetActive(true);
@@ -177,7 +175,7 @@ public class PurchaseManager : MonoBehaviour {
             Vector3 getPos = trolleyParent.GetPosition();
             getPos.x += Random.Range(-0.4f, 0.4f);
             getPos.y += Random.Range(-0.1f, 0.1f);
-            GameObject getItem = CommonManager.CreateGameObject(purchaseItems[curDragID], purchaseItems[curDragID].GetSprite(), getPos, trolleyParent.transform, 0, TrolleyItemSize, 0);
+            CommonManager.CreateGameObject(purchaseItems[curDragID], purchaseItems[curDragID].GetSprite(), getPos, trolleyParent.transform, 0, TrolleyItemSize, 0);
             PurchasedItem++;
 
 		    // The price read here is the one fixed and stored by fixPriceAndTag.
@@ -249,8 +247,7 @@ public class PurchaseManager : MonoBehaviour {
             GameObject getTag = CommonManager.CreateGameObject(priceTagPrefab, priceTagPrefab.GetSprite(), purchaseItems[i].GetPosition(), purchaseItems[i].transform, 0, 100f, 0);
             getTag.transform.GetChild(0).GetComponent<Text>().text = "$" + price.ToString();
 
-            Vector3 getPos = Vector3.zero;
-            getPos = getTag.GetPosition();
+            Vector3 getPos = getTag.GetPosition();
             getPos.x += priceTagOffset.x;
             getPos.y -= priceTagOffset.y;
             getTag.SetPosition(getPos);
@@ -300,28 +297,20 @@ public class PurchaseManager : MonoBehaviour {
     /// 200x300 sprite gives 100x120, since 150 is capped.
     /// </summary>
     void resizeItem(){
-        float width = 0f;
-        float height = 0f;
         Sprite getSpr = dreamItem.GetSprite();
 
-        width = getSpr.bounds.size.x * 100f;
-        height = getSpr.bounds.size.y * 100f;
+        float width = getSpr.bounds.size.x * 100f;
+        float height = getSpr.bounds.size.y * 100f;
 
         float ratio = width/height;
 
-        for(; width > 100; width--){
-
-        }
         width = 100;
 
         height = width/ratio;
 
         height = Mathf.Floor(height);
 
-        for (; height > 120; height--)
-        {
-
-        }
+        height = Mathf.Min(height, 120);
 
         dreamItem.GetComponent<RectTransform>().sizeDelta = new Vector2(width, height);
     }
