@@ -60,7 +60,6 @@ public class MoneyManager : MonoBehaviour {
 	/// back to slot 0.
 	/// </summary>
 	public void HitTest(GameObject obj){
-		float dist = 0f;
 		objMngr = obj.GetComponent<ObjManager> ();
 
 		int getIndex = 0;
@@ -78,7 +77,7 @@ public class MoneyManager : MonoBehaviour {
 			getIndex = 0;
 		}
 
-		dist = Vector3.Distance (moneyies [getIndex].transform.position, obj.transform.position);
+		float dist = Vector3.Distance (moneyies [getIndex].transform.position, obj.transform.position);
 
 		// A snapped piece is locked through its CanvasGroup so it cannot be dragged again and
 		// counted twice.
