@@ -43,15 +43,15 @@ public class RewardDressup : MonoBehaviour
     {
         for (int j = 0; j < RewardObjBtns.Length; j++)
         {
-           ObjManager objMngrInner1 = RewardObjBtns[j].gameObject.GetComponent<ObjManager>();
+           ObjManager objMngrInner = RewardObjBtns[j].gameObject.GetComponent<ObjManager>();
             if (j < rewardBtns.Length)
             {
                 rewardBtns[j].SetActive(false);
                 rewardBtns[j].transform.SetParent(rewardBtnsParent.transform);
                 rewardBtns[j].GetComponent<ObjManager>().myParts[0] = null;
             }
-            objMngrInner1.isDragable = true;
-            objMngrInner1.btn.EnableDrag(true);
+            objMngrInner.isDragable = true;
+            objMngrInner.btn.EnableDrag(true);
         }
 
         rewardBtnCount = 0;
@@ -65,14 +65,14 @@ public class RewardDressup : MonoBehaviour
                 {
                     if (rewardChecks[k] == 0)
                     {
-                        GameObject gt = rewardBtns[rewardBtnCount];
-                        gt.transform.SetParent(RewardObjBtns[j].transform.parent.transform);
-                        gt.name = "Reward" + RewardObjBtns[j].name;
-                        gt.GetComponent<ObjManager>().myID = int.Parse(RewardObjBtns[j].name);
-                        gt.GetComponent<ObjManager>().myParts[0] = objMngrInner.btn;
-                        gt.SetActive(true);
-                        gt.transform.SetAsLastSibling();
-                        gt.transform.position = objMngrInner.btn.transform.position;
+                        GameObject rewBtn = rewardBtns[rewardBtnCount];
+                        rewBtn.transform.SetParent(RewardObjBtns[j].transform.parent.transform);
+                        rewBtn.name = "Reward" + RewardObjBtns[j].name;
+                        rewBtn.GetComponent<ObjManager>().myID = int.Parse(RewardObjBtns[j].name);
+                        rewBtn.GetComponent<ObjManager>().myParts[0] = objMngrInner.btn;
+                        rewBtn.SetActive(true);
+                        rewBtn.transform.SetAsLastSibling();
+                        rewBtn.transform.position = objMngrInner.btn.transform.position;
                         objMngrInner.btn.EnableDrag(false);
                         // The links run both ways: overlay to item and item to overlay.
                         // RewardUnlock follows them to undo the cover.

@@ -43,8 +43,8 @@ public class RewardManager : MonoBehaviour {
 			rewardBtns[i].name = "RewardBtn-" + i;
 			if(alignWithObj){
 				rewardBtns[i].SetPosition(rewardObjs[i]);
-				Vector3 getTransform = rewardBtns[i].GetPosition();
-				rewardBtns[i].SetPosition(getTransform.x + BtnOffset.x, getTransform.y + BtnOffset.y, getTransform.z);
+				Vector3 btnPos = rewardBtns[i].GetPosition();
+				rewardBtns[i].SetPosition(btnPos.x + BtnOffset.x, btnPos.y + BtnOffset.y, btnPos.z);
 			}
 		}
 		levelsComplete = new string[rewardLength];
@@ -113,7 +113,7 @@ public class RewardManager : MonoBehaviour {
         }
 	}
 
-	public void videoAvailable(object n, EventArgs adTag){
+	public void videoAvailable(object sender, EventArgs adTag){
 		isAvailable = true;
 	}
 
@@ -121,7 +121,7 @@ public class RewardManager : MonoBehaviour {
 	/// Marks the reward as earned, saves the whole flag string, then removes and re-adds the ad
 	/// handlers.
 	/// </summary>
-	public void onVideoComplete(object n, EventArgs adTag){
+	public void onVideoComplete(object sender, EventArgs adTag){
 		curRewardBtn.VisibleObj(false);
 		rewardPart.gameObject.SetPosition(curRewardBtn);
 		rewardPart.Play();
@@ -185,29 +185,29 @@ public class RewardManager : MonoBehaviour {
 		CG_MediationHandler.Instance.ShowRewardBasedVideo ();
     }
 
-	void RewardedVideoAdResultComplete (object n, EventArgs adTag)
+	void RewardedVideoAdResultComplete (object sender, EventArgs adTag)
 	{
 		Debug.Log ("RewardAd - RewardedVideoAdResultComplete - adTag " + adTag);
-		onVideoComplete (n, adTag);
+		onVideoComplete (sender, adTag);
 	}
 
-	void RewardedVideoAdResultIncomplete (object n, EventArgs adTag)
+	void RewardedVideoAdResultIncomplete (object sender, EventArgs adTag)
 	{
 		Debug.Log ("RewardAd - RewardedVideoAdResultIncomplete - adTag " + adTag);
 	}
 
-	void RewardedVideoAdAvailable (object n, EventArgs adTag)
+	void RewardedVideoAdAvailable (object sender, EventArgs adTag)
 	{
 		Debug.Log ("RewardAd - RewardedVideoAdAvailable - adTag " + adTag);
-		videoAvailable(n, adTag);
+		videoAvailable(sender, adTag);
 	}
 
-	void RewardedVideoAdFetchFailed (object n, EventArgs adTag)
+	void RewardedVideoAdFetchFailed (object sender, EventArgs adTag)
 	{
 		Debug.Log ("RewardAd - RewardedVideoAdFetchFailed - adTag " + adTag);
 	}
 
-	void RewardedVideoAdShowFailed (object n, EventArgs adTag)
+	void RewardedVideoAdShowFailed (object sender, EventArgs adTag)
 	{
 		Debug.Log ("RewardAd - RewardedVideoAdShowFailed - adTag " + adTag);
 	}

@@ -157,13 +157,13 @@ public class SimpleDragManager2 : MonoBehaviour {
 	}
 
 	public void GroupEndDrag(){
-		bool wantRetValue = false;
+		bool isPlaced = false;
 		for (int i = 0; i < curGroupEndObjs.Length; i++) {
 			dist = runObj.getDistance (curGroupEndObjs [i]);
 			// The first free target in range takes the item. The break keeps one item from filling
 			// two slots.
 			if (dist < hitValue && !isCurGroupObjPlaced [i]) {
-				wantRetValue = true;
+				isPlaced = true;
 				isCurGroupObjPlaced [i] = true;
 				if (curGId == 0) {
 					isGroup0ObjPlaced [i] = true;
@@ -186,7 +186,7 @@ public class SimpleDragManager2 : MonoBehaviour {
 			}
 		}
 		// A miss restores full alpha, so the item reappears where it started.
-		if (!wantRetValue) {
+		if (!isPlaced) {
 			curObj.setAlpha (1f);
 		}
 		runObj.SetActive (false);

@@ -22,10 +22,10 @@ namespace WelbeVel.Ads.Api
             // IAdNetworkInit, after creation.
             IAdNetwork adNetwork = base.GetService(description);
 
-            IAdNetworkInit networkAdIn = adNetwork as IAdNetworkInit;
-            if (networkAdIn != null)
+            IAdNetworkInit networkInit = adNetwork as IAdNetworkInit;
+            if (networkInit != null)
             {
-                networkAdIn.Init(parameters);
+                networkInit.Init(parameters);
             }
             return adNetwork;
         }
