@@ -321,7 +321,7 @@ public class DressupManagerQuatedex : MonoBehaviour
                         // Zeroed first so earlier layouts do not add up. With the example above,
                         // the first item lands at (230-100)/2 = 65, so its top edge is at 115 =
                         // 230/2.
-                        rt.anchoredPosition = new Vector2(rt.anchoredPosition.x, rt.anchoredPosition.y + (totalHeight - rt.sizeDelta.y) / 2); ;
+                        rt.anchoredPosition = new Vector2(rt.anchoredPosition.x, rt.anchoredPosition.y + (totalHeight - rt.sizeDelta.y) / 2);
                     }
                     else
                     {
@@ -329,8 +329,8 @@ public class DressupManagerQuatedex : MonoBehaviour
                         // the gap. With the example, 65 - 110 - 10 = -55, so the bottom edge is at
                         // -115.
                         panel3PropsImg[i].transform.position = panel3PropsImg[i - 1].transform.position;
-                        RectTransform prevRt1 = panel3PropsImg[i - 1].gameObject.GetComponent<RectTransform>();
-                        rt.anchoredPosition = new Vector2(rt.anchoredPosition.x, rt.anchoredPosition.y - ((rt.sizeDelta.y + prevRt1.sizeDelta.y) / 2) - propsGaps[curPartID]);
+                        RectTransform prevRt = panel3PropsImg[i - 1].gameObject.GetComponent<RectTransform>();
+                        rt.anchoredPosition = new Vector2(rt.anchoredPosition.x, rt.anchoredPosition.y - ((rt.sizeDelta.y + prevRt.sizeDelta.y) / 2) - propsGaps[curPartID]);
                     }
                 }
             }

@@ -48,7 +48,7 @@ public class FightManager : MonoBehaviour {
         hand.HideHand();
         // The name before the first '-' must be an integer, e.g. "2-x" gives 2. It becomes
         // shapeID.
-        curDragID = int.Parse(obj.name.Split(new char[] { '-' })[0]);
+        curDragID = int.Parse(obj.name.Split('-')[0]);
         curObj = obj;
         Pos = curObj.GetPosition();
     }
