@@ -80,8 +80,8 @@ public class RepairManager : MonoBehaviour
     private void checkEnd()
     {
         int t = 0;
-        // isCleaned has 4 entries and the level ends only at t >= 4, so Arrows needs exactly 4
-        // entries for the level to finish.
+        // isCleaned has 4 entries and the level ends only once t counts them all, so Arrows needs
+        // exactly 4 entries for the level to finish.
         for (int i = 0; i < Arrows.Length; i++)
         {
             if (isCleaned[i] == false)
@@ -92,7 +92,7 @@ public class RepairManager : MonoBehaviour
             else
                 t++;
         }
-        if(t>= 4)
+        if(t>= isCleaned.Length)
         {
             // The board slides out before the finish buttons and sound.
             Board.Play("Out", true);
