@@ -286,7 +286,6 @@ public class DressupManager : MonoBehaviour
             Btns[i] = panel3PropsImg[i].gameObject;
         }
 
-        float newPos = -propsGaps[curPartID];
         for (int i = 0; i < curItemCount; i++)
         {
             if (panel3PropsSpr[c + i] != null)
@@ -307,8 +306,6 @@ public class DressupManager : MonoBehaviour
                 // EndDrag parses this name back into an index into modelPropsSpr, so it must stay
                 // numeric.
                 objMngr.btn.name = "" + (c + i);
-                RectTransform rt = objMngr.GetComponent<RectTransform>();
-                newPos += rt.sizeDelta.y + propsGaps[curPartID];
                 objMngr.btn.SetActive(true);
             }
         }
